@@ -1,4 +1,4 @@
-// Plain stand-in for SteamKit2 and Steam's sign-in: it keeps no accounts, so any password and code pass.
+// Plain stand-in for SteamKit2 and Steam's sign-in: it keeps no accounts, so any password and non-empty code pass.
 using SteamKit2.Authentication;
 
 namespace SteamKit2
